@@ -16,7 +16,7 @@ namespace WordConvert {
 
             // Verify command-line arguments.
             int result = 0;
-            if ( args.Length < 2 ) {
+            if ( args.Length < 3 ) {
                 WriteUsage();
                 result = 1;
             }
@@ -47,6 +47,9 @@ namespace WordConvert {
                     // document is released before Word quits.
                     CloseDocument(document);
                 }
+            }
+            if ( word != null ) {
+                word.Dispose();
             }
 
             // Ensure that COM references are released.
