@@ -21,6 +21,13 @@ namespace WordConvert.Tests {
             string html = Encoding.Unicode.GetString(bytes, 2, bytes.Length - 2);
             Assert.Contains("<p>a &lt; b</p>", html);
             Assert.Contains("<p>c &amp; d</p>", html);
+
+            // Word is quit: the wrapper that Main keeps is disposed.
+            object word = Assembly.Load("WordConvert").GetType("WordConvert.Program")
+                .GetField("word", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Exception e = Assert.Throws<TargetInvocationException>(
+                () => word.GetType().GetProperty("Application").GetValue(word));
+            Assert.IsType<ObjectDisposedException>(e.InnerException);
         }
 
         [Fact]
