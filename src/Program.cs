@@ -108,12 +108,12 @@ namespace WordConvert {
             try {
                 formatValue = (WdSaveFormat)Enum.Parse(typeof(WdSaveFormat), formatName);
             } catch ( ArgumentException ) {
-                string type = "Bad Format Value. Must be one of:\n";
+                string message = "Bad Format Value. Must be one of:\n";
                 foreach ( string am in GetAvailableFormats() ) {
-                    type += '\t' + am + '\n';
+                    message += '\t' + am + '\n';
                 }
                 // The list travels in the message, which Main prints in its save handler.
-                throw new ArgumentException(type);
+                throw new ArgumentException(message);
             }
 
             // Save copy.
