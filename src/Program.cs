@@ -109,8 +109,8 @@ namespace WordConvert {
                 formatValue = (WdSaveFormat)Enum.Parse(typeof(WdSaveFormat), formatName);
             } catch ( ArgumentException ) {
                 string message = "Bad Format Value. Must be one of:\n";
-                foreach ( string am in GetAvailableFormats() ) {
-                    message += '\t' + am + '\n';
+                foreach ( string availableFormat in GetAvailableFormats() ) {
+                    message += '\t' + availableFormat + '\n';
                 }
                 // The list travels in the message, which Main prints in its save handler.
                 throw new ArgumentException(message);
