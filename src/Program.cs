@@ -122,9 +122,9 @@ namespace WordConvert {
                 // Set value objects.
                 object path       = Path.GetFullPath(fileName);
                 object valFormat  = formatValue;
-                // val0 fills LockComments and AddToRecentFiles, and the twelfth argument is
+                // valFalse fills LockComments and AddToRecentFiles, and the twelfth argument is
                 // Encoding.
-                object val0       = false;
+                object valFalse   = false;
                 object nothing    = Type.Missing;
                 object encoding   = MsoEncoding.msoEncodingUnicodeLittleEndian;
 
@@ -132,9 +132,9 @@ namespace WordConvert {
                 document.SaveAs(
                     ref path,
                     ref valFormat,
-                    ref val0,
+                    ref valFalse,
                     ref nothing,
-                    ref val0,
+                    ref valFalse,
                     ref nothing,
                     ref nothing,
                     ref nothing,
